@@ -372,10 +372,6 @@ public class PlayerMovement : MonoBehaviourPun
         {
             photonView.RPC("enableImmoMatR", RpcTarget.All);
         }
-        if (pickedUp)
-        {
-            photonView.RPC("enablePrevMat", RpcTarget.All);
-        }
     }
     [PunRPC]
     public void enableImmoMatB()
