@@ -110,12 +110,17 @@ public class JobTests
         Release(KeyCode.E);
         Assert.True(me.pickedUp);
         Assert.False(s.gold1.activeSelf);
+        Assert.Same(me.transform, s.gold1.transform.parent);
+        Assert.False(s.gold1.GetComponent<Rigidbody>().useGravity);
+        Assert.Equal(RigidbodyConstraints.FreezeAll, s.gold1.GetComponent<Rigidbody>().constraints);
         Assert.True(me.pickUpIndicator.activeSelf);
         Assert.Same(s.goldMat, me.renderer.material);
         Press(KeyCode.G);
         Assert.False(me.pickedUp);
         Assert.True(s.gold1.activeSelf);
         Assert.Null(s.gold1.transform.parent);
+        Assert.Equal(me.itemLocation.position, s.gold1.transform.position);
+        Assert.Equal(RigidbodyConstraints.None, s.gold1.GetComponent<Rigidbody>().constraints);
         Assert.True(s.gold1.GetComponent<Rigidbody>().useGravity);
         Assert.Equal(new Vector3(0, 3, 3), s.gold1.GetComponent<Rigidbody>().velocity);
         Assert.Same(s.blueMat, me.renderer.material);
