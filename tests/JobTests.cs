@@ -89,14 +89,14 @@ public class JobTests
     {
         Press(KeyCode.LeftControl);
         Assert.Equal(6, me.speed);
-        Assert.Equal(1, me.controller.height);
+        Assert.Equal(new[] { 1, -0.5f }, new[] { me.controller.height, me.controller.center.y });
         Release(KeyCode.LeftControl);
         Assert.Equal(2, me.controller.height);
         Frames(50);
         Press(KeyCode.W);
         Press(KeyCode.C);
         Assert.Equal(36, me.speed);
-        Assert.Equal(0.5f, me.controller.height);
+        Assert.Equal(new[] { 0.5f, -0.75f }, new[] { me.controller.height, me.controller.center.y });
         Frames(125);
         Assert.False(me.sliding);
         Assert.Equal(12, me.speed);
@@ -148,11 +148,14 @@ public class JobTests
         me.buyLights(50);
         me.buyNade(20);
         me.buySmg(100);
+        Assert.True(me.smg.activeSelf && !me.pistol.activeSelf);
         me.buyAr(100);
+        Assert.True(me.ar.activeSelf && !me.smg.activeSelf);
         me.buySniper(100);
+        Assert.True(me.sniper.activeSelf && !me.ar.activeSelf);
+        Assert.Same(me.sniper, me.currentWeapon);
         Assert.True(me.ownsImmo && me.immoBar.gameObject.activeSelf && me.ownsLightsOut);
         Assert.Equal(new[] { 1, 1, 520 }, new[] { me.stimCount, me.amountOfNadesOwned, me.coins });
-        Assert.True(me.sniper.activeSelf && !me.ar.activeSelf && !me.smg.activeSelf && !me.pistol.activeSelf);
         Release(KeyCode.B);
         Assert.False(me.shop.activeSelf);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
@@ -160,6 +163,7 @@ public class JobTests
         Frames(5);
         Assert.False(me.inShop);
         Assert.False(me.shop.activeSelf);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
     }
 
     [Fact]
@@ -202,9 +206,8 @@ public class JobTests
         Assert.True(me.abilityIndicator.activeSelf);
         Press(KeyCode.Alpha1);
         Release(KeyCode.Alpha1);
-        Assert.False(s.gameManager.lights.activeSelf);
-        Assert.False(me.nametagObject.activeSelf);
-        Assert.False(me.abilityIndicator.activeSelf);
+        Assert.False(s.gameManager.lights.activeSelf || s.gameManager.lightsOn);
+        Assert.False(me.nametagObject.activeSelf || me.abilityIndicator.activeSelf || me.ownsLightsOut);
         Frames(90);
         Assert.False(me.nametagObject.activeSelf);
         Frames(10);
@@ -216,12 +219,17 @@ public class JobTests
     public void Job09_StimHealsForItsTime()
     {
         me.buyStim(0);
+        me.buyStim(0);
         Press(KeyCode.Q);
         Assert.Equal(101, me.HP);
+        Release(KeyCode.Q);
         Frames(60);
         Assert.InRange(me.HP, 150, 151);
         Assert.False(me.stimming);
-        Assert.Equal("0/3", me.stimCountTxt.text);
+        Assert.Equal("1/3", me.stimCountTxt.text);
+        Press(KeyCode.Q);
+        Frames(60);
+        Assert.InRange(me.HP, 200, 202);
     }
 
     [Fact]
@@ -229,7 +237,7 @@ public class JobTests
     {
         me.buyImmo(0);
         Press(KeyCode.X);
-        Assert.True(me.immortal);
+        Assert.True(me.immortal && !me.ownsImmo);
         Assert.Same(s.immoMatB, me.renderer.material);
         Frames(100);
         Assert.InRange(me.immoBar.value, 2.9f, 3.1f);
@@ -256,10 +264,10 @@ public class JobTests
         Assert.Equal(new[] { 1, 10 }, new[] { s.other.kills, s.other.coins });
         Frames(2);
         Assert.True(me.dead);
-        Assert.False(me.playerModel.activeSelf || me.HUD.enabled || me.mouseLook.enabled || me.controller.enabled);
+        Assert.False(me.playerModel.activeSelf || me.HUD.enabled || me.mouseLook.enabled || me.controller.enabled || me.disableOnDeath.enabled);
         Assert.NotEqual(me.cameraDefaultPos.position, me.cam.transform.position);
         Frames(250);
-        Assert.False(me.dead);
+        Assert.False(me.dead || !me.disableOnDeath.enabled);
         Assert.Equal(100, me.HP);
         Assert.Equal(new Vector3(0, 1, 0), me.transform.position);
         Assert.Equal(me.cameraDefaultPos.position, me.cam.transform.position);
@@ -362,15 +370,16 @@ public class JobTests
     }
 
     [Fact]
-    public void SlideWaitsForItsDelay()
+    public void SlideEndsOnReleaseAndWaitsForItsDelay()
     {
-        Press(KeyCode.W, KeyCode.C);
-        Assert.False(me.sliding);
-        Release(KeyCode.C);
+        Press(KeyCode.W);
         Frames(50);
         Press(KeyCode.C);
         Assert.True(me.sliding);
         Release(KeyCode.C);
+        Assert.False(me.sliding);
+        Assert.Equal(2, me.controller.height);
+        Press(KeyCode.C);
         Assert.False(me.sliding);
     }
 }
