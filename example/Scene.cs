@@ -98,7 +98,6 @@ public class Scene
         p.nadeCounter = Child("Nades", hud).AddComponent<TMP_Text>();
         p.stimCountTxt = Child("Stims", hud).AddComponent<TMP_Text>();
         p.pickUpIndicator = Child("PickUpIndicator", hud, false);
-        p.placingIndicator = Child("PlacingIndicator", hud, false);
         p.abilityIndicator = Child("AbilityIndicator", hud, false);
         p.pistol = Child("Pistol", p.cam);
         p.smg = Child("Smg", p.cam, false);

@@ -233,7 +233,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp(t, 0, 1);
         public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
@@ -368,7 +367,7 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
-        public float height = 2, radius = 0.5f;
+        public float height = 2;
         public Vector3 center;
         HashSet<BoxCollider> inside = new HashSet<BoxCollider>();
 
@@ -453,7 +452,7 @@ namespace UnityEngine
 
     public enum ForceMode
     {
-        Force, Impulse
+        Impulse
     }
 
     public class Rigidbody : Component
@@ -462,8 +461,8 @@ namespace UnityEngine
         public RigidbodyConstraints constraints;
         public Vector3 velocity;
 
-        // mass 1: an impulse changes the velocity at once, a force over one frame
-        public void AddForce(Vector3 force, ForceMode mode) => velocity = velocity + (mode == ForceMode.Impulse ? force : force * Time.deltaTime);
+        // mass 1: an impulse changes the velocity at once
+        public void AddForce(Vector3 force, ForceMode mode) => velocity = velocity + force;
     }
 
     public class Animator : Behaviour
