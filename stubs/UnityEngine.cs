@@ -52,11 +52,11 @@ namespace UnityEngine
                         }
                     }
                 }
-                if (k is MonoBehaviour b)
-                {
-                    b.awoken = b.started = false;
-                    b.Wake();
-                }
+            }
+            foreach (MonoBehaviour b in copy.components.OfType<MonoBehaviour>().ToList())
+            {
+                b.awoken = b.started = false;
+                b.Wake();
             }
             return copy;
         }
