@@ -57,6 +57,8 @@ public class JobTests
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         PlayerPrefs.SetString("name", "Ana");
         Assert.Equal("Ana", new Scene().me.nametag.text);
+        s.other.photonView.RPC("ready", RpcTarget.All, "Bob");
+        Assert.Equal("Bob", s.other.nametag.text);
     }
 
     [Fact]
@@ -213,6 +215,8 @@ public class JobTests
         Frames(10);
         Assert.True(s.gameManager.lights.activeSelf && s.gameManager.lightsOn);
         Assert.True(me.nametagObject.activeSelf);
+        s.other.photonView.RPC("GMlights", RpcTarget.All);
+        Assert.False(s.gameManager.lightsOn);
     }
 
     [Fact]
@@ -313,10 +317,10 @@ public class JobTests
     {
         List<RoomInfo> rooms = new List<RoomInfo> { new RoomInfo("Alpha"), new RoomInfo("Beta", true), new RoomInfo("Gamma") };
         s.launcher.OnRoomListUpdate(rooms);
-        s.launcher.OnRoomListUpdate(rooms);
+        s.launcher.OnRoomListUpdate(new List<RoomInfo> { new RoomInfo("Alpha", true), new RoomInfo("Delta") });
         List<RoomListItem> items = s.launcher.roomListContent.Cast<Transform>().Select(t => t.GetComponent<RoomListItem>()).ToList();
-        Assert.Equal(new[] { "Alpha", "Gamma" }, items.Select(i => i.GetComponent<TMP_Text>().text));
-        items[1].OnCLick();
+        Assert.Equal(new[] { "Delta", "Gamma" }, items.Select(i => i.GetComponent<TMP_Text>().text).Order());
+        items.Single(i => i.info.Name == "Gamma").OnCLick();
         Assert.Equal("Gamma", PhotonNetwork.CurrentRoom.Name);
     }
 

@@ -14,6 +14,9 @@ public class Launcher : MonoBehaviourPunCallbacks
     //room list entry
     public GameObject roomListItemPrefab;
 
+    //the open rooms by name, kept across updates that carry only the rooms that changed
+    public Dictionary<string, RoomInfo> cachedRoomList = new Dictionary<string, RoomInfo>();
+
     public void Awake()
     {
         Instance = this;
@@ -28,8 +31,16 @@ public class Launcher : MonoBehaviourPunCallbacks
         {
             if (!info.RemovedFromList)
             {
-                Instantiate(roomListItemPrefab, roomListContent).GetComponent<RoomListItem>().SetUp(info);
+                cachedRoomList[info.Name] = info;
             }
+            else
+            {
+                cachedRoomList.Remove(info.Name);
+            }
+        }
+        foreach (RoomInfo info in cachedRoomList.Values)
+        {
+            Instantiate(roomListItemPrefab, roomListContent).GetComponent<RoomListItem>().SetUp(info);
         }
     }
     public void JoinRoom(RoomInfo info)

@@ -274,13 +274,13 @@ public class PlayerMovement : MonoBehaviourPun
         }
     }
     [PunRPC]
-    public void ready()
+    public void ready(string playerName)
     {
         GameObject.Find("GameManager").GetComponent<_GameManager>().readyPlayers++;
-        photonView.RPC("setUp", RpcTarget.All);
+        photonView.RPC("setUp", RpcTarget.All, playerName);
     }
     [PunRPC]
-    public void setUp()
+    public void setUp(string playerName)
     {
         if (myTeam == "blue")
         {
@@ -291,7 +291,7 @@ public class PlayerMovement : MonoBehaviourPun
             photonView.RPC("changeColorR", RpcTarget.All);
         }
         currentWeapon = pistol;
-        nametag.text = PlayerPrefs.GetString("name", PhotonNetwork.NickName);
+        nametag.text = playerName;
     }
     [PunRPC]
     public void changeColorB()
@@ -317,7 +317,7 @@ public class PlayerMovement : MonoBehaviourPun
             myTeam = "blue";
             canvas.gameObject.SetActive(false);
             HUD.gameObject.SetActive(true);
-            this.photonView.RPC("ready", RpcTarget.All);
+            this.photonView.RPC("ready", RpcTarget.All, PlayerPrefs.GetString("name", PhotonNetwork.NickName));
             respawn();
             teamChosen = true;
             Cursor.lockState = CursorLockMode.Locked;
@@ -419,7 +419,7 @@ public class PlayerMovement : MonoBehaviourPun
     public void GMlights()
     {
         nametagObject.SetActive(false);
-        gameManager.turnOffLights();
+        GameObject.Find("GameManager").GetComponent<_GameManager>().turnOffLights();
     }
     [PunRPC]
     public void activateNametag()
