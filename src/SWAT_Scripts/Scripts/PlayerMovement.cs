@@ -708,8 +708,8 @@ public class PlayerMovement : MonoBehaviourPun
                     Debug.Log(hit.transform.name);
                     if (hit.transform.tag == "gold")
                     {
-                        string switchID = hit.transform.gameObject.name;
-                        photonView.RPC("goldPickUp", RpcTarget.All, switchID);
+                        string goldID = hit.transform.gameObject.name;
+                        photonView.RPC("goldPickUp", RpcTarget.All, goldID);
                     }
                 }
             }
