@@ -7,7 +7,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// One test a job of shared/jobs.md, on a fresh scene each, then the rules that the jobs rest on.
+// One test a job of the scripts, on a fresh scene each, then the rules that the jobs rest on.
 public class JobTests
 {
     Scene s = new Scene();
@@ -40,7 +40,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job01_SpawnSetsUpTheOwnPlayer()
+    public void SpawnSetsUpTheOwnPlayer()
     {
         PhotonNetwork.NickName = "Nick";
         Cursor.lockState = CursorLockMode.None;
@@ -62,7 +62,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job02_MovesLooksFallsAndJumpsFromTheGround()
+    public void MovesLooksFallsAndJumpsFromTheGround()
     {
         Press(KeyCode.W);
         Frames(4);
@@ -87,7 +87,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_CrouchHalvesSpeedAndASlideDecays()
+    public void CrouchHalvesSpeedAndASlideDecays()
     {
         Press(KeyCode.LeftControl);
         Assert.Equal(6, me.speed);
@@ -106,7 +106,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_GoldIsPickedUpPlacedAndDroppedOnDeath()
+    public void GoldIsPickedUpPlacedAndDroppedOnDeath()
     {
         Press(KeyCode.E);
         Release(KeyCode.E);
@@ -135,7 +135,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_ShopOpensInItsZoneAndSells()
+    public void ShopOpensInItsZoneAndSells()
     {
         Press(KeyCode.W);
         Frames(33);
@@ -169,7 +169,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_GrenadeIsHeldThenThrown()
+    public void GrenadeIsHeldThenThrown()
     {
         me.buyNade(0);
         Press(KeyCode.F);
@@ -187,7 +187,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_FlashlightTogglesTheOwnOrTheOthersLight()
+    public void FlashlightTogglesTheOwnOrTheOthersLight()
     {
         Frames(5);
         Press(KeyCode.T);
@@ -201,7 +201,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_LightsOutHidesNametagsUntilTheLightsComeBack()
+    public void LightsOutHidesNametagsUntilTheLightsComeBack()
     {
         me.buyLights(0);
         Frames(1);
@@ -220,7 +220,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_StimHealsForItsTime()
+    public void StimHealsForItsTime()
     {
         me.buyStim(0);
         me.buyStim(0);
@@ -237,7 +237,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_ImmortalityLastsItsTime()
+    public void ImmortalityLastsItsTime()
     {
         me.buyImmo(0);
         Press(KeyCode.X);
@@ -257,7 +257,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_DamageKillsThenRespawns()
+    public void DamageKillsThenRespawns()
     {
         Hit(30);
         Press(KeyCode.P);
@@ -278,7 +278,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_CoinsGrowWithTheTeamScore()
+    public void CoinsGrowWithTheTeamScore()
     {
         s.gameManager.blueScore = 2;
         Frames(52);
@@ -290,7 +290,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_SpawnProtectionEndsAfterItsTime()
+    public void SpawnProtectionEndsAfterItsTime()
     {
         Assert.True(me.spawnProtActive);
         Frames(150);
@@ -301,7 +301,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_FootstepsOnlyOnTheGround()
+    public void FootstepsOnlyOnTheGround()
     {
         StringWriter output = new StringWriter();
         System.Console.SetOut(output);
@@ -313,7 +313,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_RoomListShowsRoomsAndJoinsOne()
+    public void RoomListShowsRoomsAndJoinsOne()
     {
         List<RoomInfo> rooms = new List<RoomInfo> { new RoomInfo("Alpha"), new RoomInfo("Beta", true), new RoomInfo("Gamma") };
         s.launcher.OnRoomListUpdate(rooms);
